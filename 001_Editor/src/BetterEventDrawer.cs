@@ -40,14 +40,14 @@ public class BetterEventDrawer : OdinValueDrawer<BetterEventEntry> {
                 if (targetInfo?.ToString() != "Void ()") {
                     if (ValueEntry.SmartValue.target != null) {
                         smartValue.arguments = Array.Empty<object>();
-                        // Index points at the null slot appended on the next line.
+                        // Index points at the slot appended on the next line.
                         smartValue.index     = smartValue.target.Count;
-                        smartValue.target.Add(null!);
+                        smartValue.target.Add(BetterEventEntry.CreateDelegate(delegateInfo));
                     } else {
                         smartValue.arguments = Array.Empty<object>();
                         smartValue.index     = 0;
                         smartValue.target    = new List<object>();
-                        smartValue.target.Add(null!);
+                        smartValue.target.Add(BetterEventEntry.CreateDelegate(delegateInfo));
                     }
                 } else {
                     smartValue.arguments = Array.Empty<object>();

@@ -28,7 +28,7 @@ using UnityEngine.Events;
                 entry.unityEvent ??= new UnityEvent();
                 entry.index  =  i;
 
-                InspectorProperty listElementProperty = ValueEntry.Property.Tree.GetPropertyAtUnityPath(ValueEntry.Property.UnityPropertyPath + ".data[" + i + "]");
+                InspectorProperty listElementProperty = ValueEntry.Property.Tree.GetPropertyAtUnityPath(ValueEntry.Property.UnityPropertyPath + ".value.Array.data[" + i + "]");
 
                 if (listElementProperty != null) {
                     listElementProperty.Draw();

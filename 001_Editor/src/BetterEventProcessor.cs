@@ -9,20 +9,16 @@ public class BetterEventProcessor : OdinPropertyProcessor<BetterEventEntry> {
         if (ValueEntry.SmartValue.target is not { Count: > 0 }) {
             return;
         }
-        // The row count comes from the first target's generic arguments, even when the entry's
-        // index points elsewhere.
-        Type[] genericArguments = ValueEntry.SmartValue.target[0].GetType().GetGenericArguments();
+        // The row count comes from the generic arguments of the target that the entry's index points at.
+        Type[] genericArguments = ValueEntry.SmartValue.target[ValueEntry.SmartValue.index].GetType().GetGenericArguments();
 
-        // Only zero, one or two generic arguments produce rows; any other count adds none.
+        // Only one or two generic arguments produce rows; any other count adds none.
         switch (genericArguments.Length) {
-            case 0:
+            case 1:
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument",                                0, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 0)));
                 break;
-            case 1:
                 // ConvertFromUtf32(65 + n) yields "A", "B", so rows are named ArgumentA and
                 // ArgumentB.
-                propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument" + char.ConvertFromUtf32(65 + 0), 0, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 0)));
-                break;
             case 2:
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument" + char.ConvertFromUtf32(65 + 0), 0, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 0)));
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument" + char.ConvertFromUtf32(65 + 1), 1, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 1)));

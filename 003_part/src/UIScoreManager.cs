@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityReusables.ScriptableObjects.Events;
 using UnityReusables.ScriptableObjects.Variables;
+using UnityReusables.Utils.Extensions;
 
 /// <summary>
 /// Awards points after each photo and animates the floating labels into the ranked list.

@@ -4,6 +4,8 @@ using UnityEngine;
 using UnityReusables.ScriptableObjects.Events;
 using UnityReusables.ScriptableObjects.Variables;
 using UnityReusables.Scripts.Editor;
+using UnityReusables.Attributes;
+using UnityReusables.Utils;
 using UnityReusables.Utils.Extensions;
 
 namespace UnityReusables.Scripts.Editor {

@@ -1,0 +1,3 @@
+namespace UnityReusables.ScriptableObjects.Events {
+    public class BoolPEventListenerComponent : PEventListenerComponent<bool> { }
+}

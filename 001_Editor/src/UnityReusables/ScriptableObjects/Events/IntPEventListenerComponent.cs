@@ -1,0 +1,3 @@
+namespace UnityReusables.ScriptableObjects.Events {
+    public class IntPEventListenerComponent : PEventListenerComponent<int> { }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace UnityReusables.ScriptableObjects.Events {
+    public class Vector3PEventListenerComponent : PEventListenerComponent<Vector3> { }
+}
