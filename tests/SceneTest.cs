@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityReusables.ScriptableObjects.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,17 @@ public abstract class SceneTest {
         setUp?.Invoke(component);
         go.SetActive(true);
         return component;
+    }
+
+    /// <summary>
+    /// A listener added at run time that counts the raises of the event.
+    /// </summary>
+    protected static int[] Counter(SimpleEventSO gameEvent) {
+        var raised = new int[1];
+        var listener = Add<SimpleEventListenerComponent>("Listener");
+        listener.AddGameEvent(gameEvent);
+        listener.AddCallback(() => raised[0]++);
+        return raised;
     }
 
     protected static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();

@@ -88,11 +88,14 @@ namespace UnityEngine {
 
         public bool CompareTag(string value) => tag == value;
 
+        public void SendMessage(string methodName, object value) => Send(methodName, value);
+        public void SendMessage(string methodName) => Send(methodName);
+
         /// <summary>Calls the named method, private too, on each enabled behaviour of an active object.</summary>
-        public void SendMessage(string methodName, object value) {
+        private void Send(string methodName, params object[] args) {
             if (!activeInHierarchy) return;
             foreach (Component component in components.ToArray()) {
-                if (component is Behaviour { enabled: true }) Host.Call(component, methodName, value);
+                if (component is Behaviour { enabled: true }) Host.Call(component, methodName, args);
             }
         }
     }
