@@ -101,18 +101,15 @@ namespace UnityEngine {
             }
         }
 
+        /// <summary>The types of the stand-ins and of the assemblies built on them, where scripts live.</summary>
         internal static IEnumerable<Type> Types() {
             Assembly entry = Assembly.GetEntryAssembly();
             if (entry != null) {
                 foreach (AssemblyName reference in entry.GetReferencedAssemblies()) Assembly.Load(reference);
             }
-            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => {
-                try {
-                    return a.GetTypes();
-                } catch (ReflectionTypeLoadException e) {
-                    return e.Types.Where(t => t != null);
-                }
-            });
+            Assembly stubs = typeof(Host).Assembly;
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => a == stubs || a.GetReferencedAssemblies().Any(r => r.Name == stubs.GetName().Name)).SelectMany(a => a.GetTypes());
         }
     }
 }

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Claunia.PropertyList;
+using Sirenix.OdinInspector.Editor;
+using UnityEditor;
+using UnityEngine;
+using UnityReusables.ScriptableObjects.Events;
+using UnityReusables.ScriptableObjects.Variables;
+using UnityReusables.Scripts.Editor;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// A component holding a BetterEvent, as a scene script would.
+/// </summary>
+public class Caller : MonoBehaviour {
+    public BetterEvent onCall = new();
+    public readonly List<string> calls = new();
+    public void Ping() => calls.Add("Ping");
+    public void Hit(int amount) => calls.Add("Hit " + amount);
+    public void Pair(int number, string text) => calls.Add("Pair " + number + " " + text);
+}
+
+public class EditorTests : SceneTest {
+    private static void Draw(Editor editor) {
+        Host.Drawn.Clear();
+        editor.OnInspectorGUI();
+    }
+
+    [Fact]
+    public void E1_ListenerInspectorQueriesTheRegistryThenDrawsTheFields() {
+        foreach (Type type in typeof(BoolPEventListenerComponent).Assembly.GetTypes().Where(t => t.Name.EndsWith("PEventListenerComponent"))) {
+            Assert.Equal(type.Name.Replace("Component", "Editor"), Editor.CreateEditor(new GameObject().AddComponent(type)).GetType().Name);
+        }
+        var heard = Asset<PEventSO<int>>();
+        Asset<PEventSO<int>>();
+        IntPEventListenerComponent listener = Add<IntPEventListenerComponent>("Listener", l => l.gameEvents.Add(heard));
+        Editor editor = Editor.CreateEditor(listener);
+
+        Host.Click("Refresh");
+        Draw(editor);
+        Assert.Equal(new[] { heard }, listener.listenedEvents);
+        Assert.Equal(new[] { "Button Refresh", "Splitter", "Field gameEvents = 1 items" }, Host.Drawn.Take(3));
+        Assert.Equal("Field listenedEvents = 1 items", Host.Drawn.Last());
+
+        Object.Destroy(listener.gameObject);
+        Draw(editor);
+        Assert.Empty(Host.Drawn);
+    }
+
+    [Fact]
+    public void E2_E3_ListDrawsEntriesAndThePickedMethodIsCalledWithItsArgument() {
+        Caller caller = Add<Caller>("Caller");
+        Editor editor = Editor.CreateEditor(caller);
+        Draw(editor);
+        Assert.Equal(new[] { "Script Caller", "Label onCall", "Rect RGBA(1.000, 0.212, 0.212, 0.500)", "Button +" }, Host.Drawn.Take(4));
+
+        Host.Click("+");
+        Draw(editor);
+        Host.Click("None");
+        Draw(editor);
+        Assert.Equal(new[] { "Label onCall", "Popup RuntimeOnly", "Button None", "Rect RGBA(1.000, 0.212, 0.212, 0.500)", "Button +" }, Host.Drawn.Skip(1).Take(5));
+
+        Host.Drawn.Clear();
+        Host.Popup.Draw();
+        Assert.Contains("Item Caller  (Caller (Caller))/Ping", Host.Drawn);
+        Host.Popup.Pick("Caller  (Caller (Caller))/Hit");
+        Host.Popup.Confirm();
+        Assert.Null(Host.Popup);
+
+        var processor = new BetterEventProcessor {
+            ValueEntry = new PropertyValueEntry<BetterEventEntry>(((OdinEditor)editor).Tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]"))
+        };
+        var rows = new List<InspectorPropertyInfo>();
+        processor.ProcessMemberProperties(rows);
+        rows.Single().GetterSetter.SetValue(null, 7);
+        Draw(editor);
+        Assert.Contains("Button Caller (Caller)/Hit", Host.Drawn);
+        Assert.Contains("Label amount = 7", Host.Drawn);
+
+        caller.onCall.Invoke();
+        caller.onCall.value[0].callState = CallState.Off;
+        caller.onCall.Invoke();
+        Assert.Equal(new[] { "Hit 7" }, caller.calls);
+    }
+
+    [Fact]
+    public void E4_ArgumentRowsFollowTheParametersOfTheSlotInUse() {
+        Caller caller = Add<Caller>("Caller");
+        var entry = new BetterEventEntry { target = new List<object>() };
+        caller.onCall.value.Add(entry);
+        var tree = ((OdinEditor)Editor.CreateEditor(caller)).Tree;
+        List<InspectorPropertyInfo> Rows(string method) {
+            entry.index = entry.target.Count;
+            entry.target.Add(BetterEventEntry.CreateDelegate(new DelegateInfo { Target = caller, Method = typeof(Caller).GetMethod(method) }));
+            var rows = new List<InspectorPropertyInfo>();
+            new BetterEventProcessor { ValueEntry = new(tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]")) }.ProcessMemberProperties(rows);
+            return rows;
+        }
+
+        Assert.Empty(Rows("Ping"));
+        Assert.Equal("Argument", Rows("Hit").Single().PropertyName);
+        List<InspectorPropertyInfo> pair = Rows("Pair");
+        Assert.Equal(new[] { "ArgumentA", "ArgumentB" }, pair.Select(row => row.PropertyName));
+        pair[1].GetterSetter.SetValue(null, "x");
+        pair[0].GetterSetter.SetValue(null, 3);
+        Assert.Equal(3, pair[0].GetterSetter.GetValue(null));
+        caller.onCall.Invoke();
+        Assert.Equal(new[] { "Pair 3 x" }, caller.calls);
+    }
+
+    [Fact]
+    public void E5_CreateMyAssetFindsByPartOfTheNameElseCreates() {
+        IntVariable speed = BaseVariableDrawer<IntVariable>.CreateMyAsset("Speed");
+        Assert.Same(speed, AssetDatabase.LoadAssetAtPath<IntVariable>("Assets/ScriptableObjects/Variables/_Instances/UnityReusables.ScriptableObjects.Variables.IntVariable_Speed.asset"));
+        Assert.Same(speed, BaseVariableDrawer<IntVariable>.CreateMyAsset("Spe"));
+        Assert.NotSame(speed, BaseVariableDrawer<IntVariable>.CreateMyAsset("MaxSpeed"));
+        Assert.NotNull(BaseVariableDrawer<BoolVariable>.CreateMyAsset("Speed"));
+
+        new MonoScriptPropertyDrawer().OnGUI(new Rect(), new SerializedProperty { propertyPath = "script" }, GUIContent.none);
+        Assert.Equal("PropertyField script with children", Host.Drawn.Single());
+    }
+
+    [Fact]
+    public void E5_E7_VariableAndTagDrawersDrawTheirFields() {
+        FuncOrModHolder holder = Add<FuncOrModHolder>("Loot", h => {
+            h.funcOrMod = Asset<BoolVariable>();
+            h.playerTag = "Player";
+        });
+        Draw(Editor.CreateEditor(holder));
+        Assert.Equal(new[] { "Script FuncOrModHolder", "Field funcOrMod = BoolVariable", "TagField playerTag = Player", "Field onLoot = " }, Host.Drawn);
+    }
+
+    [Fact]
+    public void E6_PostBuildSetsThePlistKeysAndKeepsTheOthers() {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        var plist = new NSDictionary { { "CFBundleName", "Game" }, { "ITSAppUsesNonExemptEncryption", true } };
+        PropertyListParser.SaveAsXml(plist, new FileInfo(folder + "/Info.plist"));
+        Application.version = "2.3";
+
+        XCodePostProcess.OnPostprocessBuild(BuildTarget.iOS, folder);
+        var written = (NSDictionary)PropertyListParser.Parse(folder + "/Info.plist");
+        Assert.Equal("Game", written["CFBundleName"].ToString());
+        Assert.Equal("2.3", written["CFBundleShortVersionString"].ToString());
+        Assert.False(((NSNumber)written["ITSAppUsesNonExemptEncryption"]).ToBool());
+        Assert.False(((NSNumber)written["UIViewControllerBasedStatusBarAppearance"]).ToBool());
+    }
+}
