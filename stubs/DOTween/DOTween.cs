@@ -212,7 +212,7 @@ namespace DG.Tweening {
 
         /// <summary>Sends every playing tween of this transform to its end.</summary>
         public static int DOComplete(this Transform transform) {
-            Tween[] tweens = DOTween.Active.Where(t => t.target == transform).ToArray();
+            Tween[] tweens = DOTween.Active.Where(t => ReferenceEquals(t.target, transform)).ToArray();
             foreach (Tween tween in tweens) {
                 DOTween.Active.Remove(tween);
                 tween.Complete();
