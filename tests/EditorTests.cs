@@ -57,6 +57,7 @@ public class EditorTests : SceneTest {
         Draw(editor);
         Assert.Equal(new[] { "Script Caller", "Label onCall", "Rect RGBA(1.000, 0.212, 0.212, 0.500)", "Button +" }, Host.Drawn.Take(4));
 
+        Add<Caller>("Caller");
         Host.Click("+");
         Draw(editor);
         Host.Click("None");
@@ -66,6 +67,7 @@ public class EditorTests : SceneTest {
         Host.Drawn.Clear();
         Host.Popup.Draw();
         Assert.Contains("Item Caller  (Caller (Caller))/Ping", Host.Drawn);
+        Assert.Contains("Item Caller  (Caller (Caller))/Hit (2)", Host.Drawn);
         Host.Popup.Pick("Caller  (Caller (Caller))/Hit");
         Host.Popup.Confirm();
         Assert.Null(Host.Popup);

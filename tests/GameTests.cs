@@ -165,6 +165,8 @@ public class GameTests : SceneTest {
         Assert.True(_refs.hasSquare.v);
         Assert.False(loot.activeSelf);
         Assert.Equal(1, raised[0]);
+        AudioManager.instance.Play("Jump");
+        Assert.Equal("Sound Jump not found", Host.Log.Last());
     }
 
     private (PlayerMovements player, Teleporter from, Teleporter to, Transform tile, SimpleEventSO afterTP) TeleportScene() {

@@ -60,11 +60,20 @@ namespace UnityEngine {
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>Enables or disables the behaviours of this object and of its active children.</summary>
         public void SetActive(bool value) {
             if (activeSelf == value) return;
+            bool wasActive = activeInHierarchy;
             activeSelf = value;
+            if (wasActive != activeInHierarchy) Activate(value);
+        }
+
+        private void Activate(bool enable) {
             foreach (Component component in components.ToArray()) {
-                if (component is Behaviour { enabled: true }) Host.Activate(component, value);
+                if (component is Behaviour { enabled: true }) Host.Activate(component, enable);
+            }
+            for (int i = 0; i < transform.childCount; i++) {
+                if (transform.GetChild(i).gameObject.activeSelf) transform.GetChild(i).gameObject.Activate(enable);
             }
         }
 
