@@ -133,7 +133,6 @@ namespace DG.Tweening {
         private float _lastInsert;
 
         internal Sequence() {
-            ease = Ease.Linear;
             DOTween.Active.Add(this);
         }
 

@@ -46,7 +46,6 @@ namespace UnityEngine {
                     Call(component, "Start");
                 }
                 foreach (Component component in live.Where(c => !c.destroyed)) Call(component, "FixedUpdate");
-                Time.time += Time.fixedDeltaTime;
                 DG.Tweening.DOTween.Update(Time.fixedDeltaTime);
             }
         }
@@ -63,7 +62,6 @@ namespace UnityEngine {
             Windows.Clear();
             Popup = null;
             _click = null;
-            Time.time = 0;
             AssetDatabase.Clear();
             DG.Tweening.DOTween.Clear();
         }

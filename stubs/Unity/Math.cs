@@ -6,7 +6,6 @@ namespace UnityEngine {
     public struct Vector2 {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => new(0, 0);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
@@ -79,7 +78,6 @@ namespace UnityEngine {
 
     public static class Time {
         public static float fixedDeltaTime = 0.02f;
-        public static float time;
     }
 
     public static class Random {
