@@ -91,40 +91,35 @@ namespace DG.Tweening {
 
     /// <summary>Tweens one value from where it is when the tween starts to its end value.</summary>
     public class Tweener : Tween {
-        private readonly Func<Action<float>> _begin;
-        private readonly Action _from;
+        private readonly Func<bool, Action<float>> _begin;
         private Action<float> _apply;
-        private bool _isFrom;
 
-        internal Tweener(object target, float duration, Func<Action<float>> begin, Action from = null) {
+        /// <summary>begin(isFrom) reads the start value and returns the setter for a progress.</summary>
+        internal Tweener(object target, float duration, Func<bool, Action<float>> begin) {
             this.target = target;
             this.duration = duration;
             _begin = begin;
-            _from = from;
             DOTween.Active.Add(this);
         }
 
-        internal static Tweener Of<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp) {
-            Tweener tweener = null;
-            tweener = new Tweener(target, duration, () => {
-                T start = get();
-                T to = end;
-                if (tweener._isFrom) (start, to) = (end, start);
+        internal static Tweener Of<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp) =>
+            new(target, duration, isFrom => {
+                T start = get(), to = end;
+                if (isFrom) {
+                    (start, to) = (end, start);
+                    set(start);
+                }
                 return t => set(lerp(start, to, t));
-            }, () => set(end));
-            return tweener;
-        }
+            });
 
         /// <summary>The value jumps to the end value now and tweens back to where it was.</summary>
         public Tweener From() {
-            _isFrom = true;
             started = true;
-            _apply = _begin();
-            _from?.Invoke();
+            _apply = _begin(true);
             return this;
         }
 
-        internal override void Begin() => _apply ??= _begin();
+        internal override void Begin() => _apply ??= _begin(false);
         internal override void Apply(float progress) => _apply(Evaluate(ease, progress));
     }
 
