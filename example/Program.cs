@@ -96,6 +96,7 @@ LookAtController lookAt = Add<LookAtController>(cameraGO, l => l.player = player
 var cameraListener = Add<SimpleEventListenerComponent>(cameraGO);
 cameraListener.AddGameEvent(afterTP);
 cameraListener.AddCallback(lookAt.AfterTP);
+cameraListener.AddCallback(functions.SetAvailableFunc);
 
 var lootGO = new GameObject("SquareLoot", typeof(Collider)) { tag = "Loot", transform = { position = new Vector3(16, 0, 0) } };
 Add<FuncOrModHolder>(lootGO, h => {
