@@ -21,6 +21,7 @@ public class Caller : MonoBehaviour {
     public void Ping() => calls.Add("Ping");
     public void Hit(int amount) => calls.Add("Hit " + amount);
     public void Pair(int number, string text) => calls.Add("Pair " + number + " " + text);
+    public void Take(out int number) => number = 0;
 }
 
 public class EditorTests : SceneTest {
@@ -50,8 +51,16 @@ public class EditorTests : SceneTest {
         Assert.Empty(Host.Drawn);
     }
 
+    private static void Pick(Editor editor, string button, string path) {
+        Host.Click(button);
+        Draw(editor);
+        Host.Popup.Pick("Caller  (Caller (Caller))/" + path);
+        Host.Popup.Confirm();
+        Draw(editor);
+    }
+
     [Fact]
-    public void E2_E3_ListDrawsEntriesAndThePickedMethodIsCalledWithItsArgument() {
+    public void E2_E3_EachEntryCallsItsLatestPickWithItsArgumentAndChosenCallState() {
         Caller caller = Add<Caller>("Caller");
         Editor editor = Editor.CreateEditor(caller);
         Draw(editor);
@@ -60,55 +69,55 @@ public class EditorTests : SceneTest {
         Add<Caller>("Caller");
         Host.Click("+");
         Draw(editor);
+        Host.Click("+");
+        Draw(editor);
         Host.Click("None");
         Draw(editor);
-        Assert.Equal(new[] { "Label onCall", "Popup RuntimeOnly", "Button None", "Rect RGBA(1.000, 0.212, 0.212, 0.500)", "Button +" }, Host.Drawn.Skip(1).Take(5));
-
+        Assert.Equal(new[] { "Label onCall", "Popup RuntimeOnly", "Button None", "Popup RuntimeOnly", "Button None", "Rect RGBA(1.000, 0.212, 0.212, 0.500)" }, Host.Drawn.Skip(1).Take(6));
         Host.Drawn.Clear();
         Host.Popup.Draw();
         Assert.Contains("Item Caller  (Caller (Caller))/Ping", Host.Drawn);
         Assert.Contains("Item Caller  (Caller (Caller))/Hit (2)", Host.Drawn);
+        Assert.DoesNotContain(Host.Drawn, item => item.Contains("/Take"));
         Host.Popup.Pick("Caller  (Caller (Caller))/Hit");
         Host.Popup.Confirm();
         Assert.Null(Host.Popup);
 
-        var processor = new BetterEventProcessor {
-            ValueEntry = new PropertyValueEntry<BetterEventEntry>(((OdinEditor)editor).Tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]"))
-        };
-        var rows = new List<InspectorPropertyInfo>();
-        processor.ProcessMemberProperties(rows);
-        rows.Single().GetterSetter.SetValue(null, 7);
+        Pick(editor, "None", "Ping");
+        Pick(editor, "Caller (Caller)/Ping", "Pair");
+        ((OdinEditor)editor).Tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]").Children["Argument"].Value = 7;
+        Host.Choose(CallState.EditorAndRuntime);
         Draw(editor);
         Assert.Contains("Button Caller (Caller)/Hit", Host.Drawn);
         Assert.Contains("Label amount = 7", Host.Drawn);
+        Assert.Equal(CallState.EditorAndRuntime, caller.onCall.value[0].callState);
+        caller.onCall.Invoke();
+        Assert.Equal(new[] { "Hit 7", "Pair 0 " }, caller.calls);
 
+        Host.Choose(CallState.Off);
+        Draw(editor);
         caller.onCall.Invoke();
-        caller.onCall.value[0].callState = CallState.Off;
-        caller.onCall.Invoke();
-        Assert.Equal(new[] { "Hit 7" }, caller.calls);
+        Assert.Equal(new[] { "Hit 7", "Pair 0 ", "Pair 0 " }, caller.calls);
     }
 
     [Fact]
     public void E4_ArgumentRowsFollowTheParametersOfTheSlotInUse() {
         Caller caller = Add<Caller>("Caller");
-        var entry = new BetterEventEntry { target = new List<object>() };
-        caller.onCall.value.Add(entry);
-        var tree = ((OdinEditor)Editor.CreateEditor(caller)).Tree;
-        List<InspectorPropertyInfo> Rows(string method) {
-            entry.index = entry.target.Count;
-            entry.target.Add(BetterEventEntry.CreateDelegate(new DelegateInfo { Target = caller, Method = typeof(Caller).GetMethod(method) }));
-            var rows = new List<InspectorPropertyInfo>();
-            new BetterEventProcessor { ValueEntry = new(tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]")) }.ProcessMemberProperties(rows);
-            return rows;
+        Editor editor = Editor.CreateEditor(caller);
+        Host.Click("+");
+        Draw(editor);
+        PropertyChildren Rows(string button, string method) {
+            Pick(editor, button, method);
+            return ((OdinEditor)editor).Tree.GetPropertyAtUnityPath("onCall.value.Array.data[0]").Children;
         }
 
-        Assert.Empty(Rows("Ping"));
-        Assert.Equal("Argument", Rows("Hit").Single().PropertyName);
-        List<InspectorPropertyInfo> pair = Rows("Pair");
-        Assert.Equal(new[] { "ArgumentA", "ArgumentB" }, pair.Select(row => row.PropertyName));
-        pair[1].GetterSetter.SetValue(null, "x");
-        pair[0].GetterSetter.SetValue(null, 3);
-        Assert.Equal(3, pair[0].GetterSetter.GetValue(null));
+        Assert.Empty(Rows("None", "Ping"));
+        Assert.Equal("Argument", Rows("Caller (Caller)/Ping", "Hit").Single().Name);
+        PropertyChildren pair = Rows("Caller (Caller)/Hit", "Pair");
+        Assert.Equal(new[] { "ArgumentA", "ArgumentB" }, pair.Select(row => row.Name));
+        pair["ArgumentB"].Value = "x";
+        pair["ArgumentA"].Value = 3;
+        Assert.Equal(3, pair["ArgumentA"].Value);
         caller.onCall.Invoke();
         Assert.Equal(new[] { "Pair 3 x" }, caller.calls);
     }
@@ -131,8 +140,10 @@ public class EditorTests : SceneTest {
             h.funcOrMod = Asset<BoolVariable>();
             h.playerTag = "Player";
         });
+        Host.Choose("Enemy");
         Draw(Editor.CreateEditor(holder));
         Assert.Equal(new[] { "Script FuncOrModHolder", "Field funcOrMod = BoolVariable", "TagField playerTag = Player", "Field onLoot = " }, Host.Drawn);
+        Assert.Equal("Enemy", holder.playerTag);
     }
 
     [Fact]

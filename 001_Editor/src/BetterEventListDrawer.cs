@@ -26,7 +26,6 @@ using UnityEngine.Events;
             for (int i = 0; i < betterEvent.value.Count; i++) {
                 BetterEventEntry entry = betterEvent.value[i];
                 entry.unityEvent ??= new UnityEvent();
-                entry.index  =  i;
 
                 InspectorProperty listElementProperty = ValueEntry.Property.Tree.GetPropertyAtUnityPath(ValueEntry.Property.UnityPropertyPath + ".value.Array.data[" + i + "]");
 

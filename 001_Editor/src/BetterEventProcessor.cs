@@ -17,9 +17,9 @@ public class BetterEventProcessor : OdinPropertyProcessor<BetterEventEntry> {
             case 1:
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument",                                0, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 0)));
                 break;
+            case 2:
                 // ConvertFromUtf32(65 + n) yields "A", "B", so rows are named ArgumentA and
                 // ArgumentB.
-            case 2:
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument" + char.ConvertFromUtf32(65 + 0), 0, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 0)));
                 propertyInfos.Add(InspectorPropertyInfo.CreateValue("Argument" + char.ConvertFromUtf32(65 + 1), 1, SerializationBackend.None, new ArrayIndexGetterSetter<object>(ValueEntry.SmartValue, 1)));
                 break;

@@ -93,12 +93,12 @@ namespace UnityEditor {
 
         public static Enum EnumPopup(GUIContent label, Enum selected, params GUILayoutOption[] options) {
             Host.Drawn.Add("Popup " + selected);
-            return selected;
+            return Host.TakeChoice(selected);
         }
 
         public static string TagField(GUIContent label, string tag) {
             Host.Drawn.Add("TagField " + label.text + " = " + tag);
-            return tag;
+            return Host.TakeChoice(tag);
         }
 
         public static void LabelField(string label, string label2) => Host.Drawn.Add("Label " + label + " = " + label2);

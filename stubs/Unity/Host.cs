@@ -12,6 +12,7 @@ namespace UnityEngine {
     public static class Host {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static string _click;
+        private static object _choice;
 
         public static readonly List<GameObject> Scene = new();
         /// <summary>What the GUI drew, in order.</summary>
@@ -28,7 +29,17 @@ namespace UnityEngine {
         internal static bool TakeClick(string label) {
             if (_click != label) return false;
             _click = null;
+            _choice = null;
             return true;
+        }
+
+        /// <summary>The next popup or tag field whose value has this type returns it, once.</summary>
+        public static void Choose(object value) => _choice = value;
+
+        internal static T TakeChoice<T>(T given) {
+            if (_choice is not T chosen) return given;
+            _choice = null;
+            return chosen;
         }
 
         internal static void Print(string line) {
@@ -62,6 +73,7 @@ namespace UnityEngine {
             Windows.Clear();
             Popup = null;
             _click = null;
+            _choice = null;
             AssetDatabase.Clear();
             DG.Tweening.DOTween.Clear();
         }
