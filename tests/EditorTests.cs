@@ -98,6 +98,9 @@ public class EditorTests : SceneTest {
         Draw(editor);
         caller.onCall.Invoke();
         Assert.Equal(new[] { "Hit 7", "Pair 0 ", "Pair 0 " }, caller.calls);
+        caller.onCall.value[1].unityEvent.Invoke();
+        Assert.Equal(4, caller.calls.Count);
+        Assert.Empty(Host.OpenProperties);
     }
 
     [Fact]
@@ -123,11 +126,12 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E5_CreateMyAssetFindsByPartOfTheNameElseCreates() {
+    public void E5_CreateMyAssetFindsByNameElseCreates() {
+        IntVariable maxSpeed = BaseVariableDrawer<IntVariable>.CreateMyAsset("MaxSpeed");
         IntVariable speed = BaseVariableDrawer<IntVariable>.CreateMyAsset("Speed");
         Assert.Same(speed, AssetDatabase.LoadAssetAtPath<IntVariable>("Assets/ScriptableObjects/Variables/_Instances/UnityReusables.ScriptableObjects.Variables.IntVariable_Speed.asset"));
-        Assert.Same(speed, BaseVariableDrawer<IntVariable>.CreateMyAsset("Spe"));
-        Assert.NotSame(speed, BaseVariableDrawer<IntVariable>.CreateMyAsset("MaxSpeed"));
+        Assert.NotSame(maxSpeed, speed);
+        Assert.Same(speed, BaseVariableDrawer<IntVariable>.CreateMyAsset("Speed"));
         Assert.NotNull(BaseVariableDrawer<BoolVariable>.CreateMyAsset("Speed"));
 
         new MonoScriptPropertyDrawer().OnGUI(new Rect(), new SerializedProperty { propertyPath = "script" }, GUIContent.none);

@@ -55,7 +55,8 @@ public class BetterEventDrawer : OdinValueDrawer<BetterEventEntry> {
                     smartValue.target    = null;
                 }
 
-                // Each pick registers another persistent listener on the same UnityEvent.
+                // A pick replaces the entry's persistent listener, so the UnityEvent calls it once.
+                UnityEventTools.RemovePersistentListener(smartValue.unityEvent, smartValue.Invoke);
                 UnityEventTools.AddPersistentListener(smartValue.unityEvent, smartValue.Invoke);
 
                 ValueEntry.ApplyChanges();

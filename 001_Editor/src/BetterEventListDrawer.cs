@@ -43,6 +43,7 @@ using UnityEngine.Events;
 
 
             SirenixEditorGUI.EndIndentedVertical();
+            EditorGUI.EndProperty();
         }
 
         private void DivideLine() {

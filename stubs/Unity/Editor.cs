@@ -78,7 +78,12 @@ namespace UnityEditor {
         public static void PropertyField(Rect position, SerializedProperty property, GUIContent label, bool includeChildren) =>
             Host.Drawn.Add("PropertyField " + property.propertyPath + (includeChildren ? " with children" : ""));
 
-        public static GUIContent BeginProperty(Rect totalPosition, GUIContent label, SerializedProperty property) => label;
+        public static GUIContent BeginProperty(Rect totalPosition, GUIContent label, SerializedProperty property) {
+            Host.OpenProperties.Push(property);
+            return label;
+        }
+
+        public static void EndProperty() => Host.OpenProperties.Pop();
 
         public static Rect PrefixLabel(Rect totalPosition, GUIContent label) {
             Host.Drawn.Add("Label " + label.text);
@@ -198,6 +203,7 @@ namespace UnityEditor.Events {
 
     public static class UnityEventTools {
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.persistent.Add(call);
+        public static void RemovePersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.persistent.RemoveAll(c => c.Equals(call));
     }
 }
 

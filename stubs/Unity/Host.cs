@@ -20,6 +20,8 @@ namespace UnityEngine {
         /// <summary>What was logged, played, opened or felt, in order.</summary>
         public static readonly List<string> Log = new();
         public static readonly List<EditorWindow> Windows = new();
+        /// <summary>The properties begun by EditorGUI.BeginProperty and not yet ended.</summary>
+        public static readonly Stack<SerializedProperty> OpenProperties = new();
         /// <summary>The selector popup that is open, if any.</summary>
         public static OdinMenuTree Popup;
 
@@ -71,6 +73,7 @@ namespace UnityEngine {
             Drawn.Clear();
             Log.Clear();
             Windows.Clear();
+            OpenProperties.Clear();
             Popup = null;
             _click = null;
             _choice = null;

@@ -31,14 +31,14 @@ namespace UnityReusables.Scripts.Editor {
         protected T value;
 
         /// <summary>
-        /// Returns the first existing asset of type T whose path contains the name as a substring.
-        /// A name such as "Speed" also matches "MaxSpeed".
+        /// Returns the existing asset of type T whose file has the name this method saves it under, so
+        /// "Speed" does not match "MaxSpeed".
         /// </summary>
         public static T CreateMyAsset(string name) {
             System.Collections.Generic.List<string> paths = SerializedAssetFinder.FindAssetsOfType_AssetPath(typeof(T), null, null, false);
 
             foreach (string path in paths) {
-                if (path.Contains(name)) {
+                if (System.IO.Path.GetFileNameWithoutExtension(path) == typeof(T) + "_" + name) {
                     return AssetDatabase.LoadAssetAtPath<T>(path);
                 }
             }
