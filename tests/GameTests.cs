@@ -105,11 +105,17 @@ public class GameTests : SceneTest {
     [Fact]
     public void G3_EnemyHitBurstsPushesAndReturnsThePieceToItsTeleporter() {
         PlayerMovements player = Player();
+        var enemy = new GameObject("Enemy") { layer = 8 };
+        player.transform.position = new Vector3(0, 0, 5);
+        player.gameObject.SendMessage("OnCollisionEnter", new Collision(enemy, new Vector3(0, 0, 5)));
+        Host.Run(2.1f);
+        Assert.Equal(Vector3.zero.ToString(), player.transform.position.ToString());
+        Assert.True(player.GetComponent<Collider>().enabled);
+
         Teleporter home = Teleporter("Home", new Vector3(10, 0, 0));
         home.isActive = false;
         player.gameObject.SendMessage("OnTriggerEnter", home.GetComponent<Collider>());
         home.isActive = true;
-        var enemy = new GameObject("Enemy") { layer = 8 };
         enemy.transform.position = new Vector3(1, 0, 0);
         DOTweenAnimation patrol = Add<DOTweenAnimation>("Enemy", a => {
             a.animationType = DOTweenAnimation.AnimationType.Move;

@@ -50,6 +50,7 @@ public class PlayerMovements : MonoBehaviour
     private Vector3 _startPos;
 
     private Transform LastTP;
+    private Vector3 _spawnPosition;
 
     private Vector3 _originalScale;
 
@@ -69,6 +70,7 @@ public class PlayerMovements : MonoBehaviour
         _meshRenderer = GetComponent<MeshRenderer>();
         _rb = GetComponent<Rigidbody>();
         _originalScale = transform.localScale;
+        _spawnPosition = transform.position;
 
         AudioManager.instance.Play("flicker");
 
@@ -235,7 +237,7 @@ public class PlayerMovements : MonoBehaviour
 
     /// <summary>
     /// Hides the piece and turns off its physics, then after 1.2 seconds jumps it back to the last
-    /// teleporter and turns physics on when it lands.
+    /// teleporter, or to where it started before any, and turns physics on when it lands.
     /// </summary>
     private void OnFailed()
     {
@@ -251,11 +253,14 @@ public class PlayerMovements : MonoBehaviour
 
         // Marks the return teleporter inactive so landing on it does not send the piece away again
         // at once; leaving it turns it back on.
-        LastTP.GetComponent<Teleporter>().isActive = false;
+        if (LastTP != null)
+        {
+            LastTP.GetComponent<Teleporter>().isActive = false;
+        }
 
         DOVirtual.DelayedCall(1.2f, () =>
         {
-            transform.DOJump(LastTP.position, deathJumpPower, deathNumJumps, deathJumpDuration).OnComplete(
+            transform.DOJump(LastTP != null ? LastTP.position : _spawnPosition, deathJumpPower, deathNumJumps, deathJumpDuration).OnComplete(
                 () =>
                 {
                     _rb.isKinematic = false;

@@ -1,9 +1,9 @@
 #if UNITY_EDITOR
 using UnityEditor;
+using Sirenix.OdinInspector.Editor;
 #endif
 using UnityEngine;
 using System;
-using Sirenix.OdinInspector.Editor;
 
 
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -14,6 +14,7 @@ public class TagDropdownAttribute : Attribute
     }
 }
 
+#if UNITY_EDITOR
 public sealed class TagDropdownAttributeDrawer : OdinAttributeDrawer<TagDropdownAttribute, string>
 {
     protected override void DrawPropertyLayout(GUIContent label)
@@ -21,3 +22,4 @@ public sealed class TagDropdownAttributeDrawer : OdinAttributeDrawer<TagDropdown
         this.ValueEntry.SmartValue = UnityEditor.EditorGUILayout.TagField(label ?? GUIContent.none, this.ValueEntry.SmartValue);
     }
 }
+#endif

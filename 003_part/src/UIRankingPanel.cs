@@ -54,7 +54,7 @@ public class UIRankingPanel : MonoBehaviour
                     // The local player is in the top four, so the fourth row shows a real 4th
                     // place.
                     isFourth = true;
-                    if (lastScore.Value == score.Value)
+                    if (idx > 0 && lastScore.Value == score.Value)
                     {
                         // Reverse puts higher indexes first among equal scores, so the local
                         // player lands after anyone it ties with. Swapping with the previous entry
