@@ -31,7 +31,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E1_ListenerInspectorQueriesTheRegistryThenDrawsTheFields() {
+    public void ListenerInspectorQueriesTheRegistryThenDrawsTheFields() {
         foreach (Type type in typeof(BoolPEventListenerComponent).Assembly.GetTypes().Where(t => t.Name.EndsWith("PEventListenerComponent"))) {
             Assert.Equal(type.Name.Replace("Component", "Editor"), Editor.CreateEditor(new GameObject().AddComponent(type)).GetType().Name);
         }
@@ -60,7 +60,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E2_E3_EachEntryCallsItsLatestPickWithItsArgumentAndChosenCallState() {
+    public void EachEntryCallsItsLatestPickWithItsArgumentAndChosenCallState() {
         Caller caller = Add<Caller>("Caller");
         Editor editor = Editor.CreateEditor(caller);
         Draw(editor);
@@ -104,7 +104,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E4_ArgumentRowsFollowTheParametersOfTheSlotInUse() {
+    public void ArgumentRowsFollowTheParametersOfTheSlotInUse() {
         Caller caller = Add<Caller>("Caller");
         Editor editor = Editor.CreateEditor(caller);
         Host.Click("+");
@@ -126,7 +126,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E5_CreateMyAssetFindsByNameElseCreates() {
+    public void CreateMyAssetFindsByNameElseCreates() {
         IntVariable maxSpeed = BaseVariableDrawer<IntVariable>.CreateMyAsset("MaxSpeed");
         IntVariable speed = BaseVariableDrawer<IntVariable>.CreateMyAsset("Speed");
         Assert.Same(speed, AssetDatabase.LoadAssetAtPath<IntVariable>("Assets/ScriptableObjects/Variables/_Instances/UnityReusables.ScriptableObjects.Variables.IntVariable_Speed.asset"));
@@ -139,7 +139,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E5_E7_VariableAndTagDrawersDrawTheirFields() {
+    public void VariableAndTagDrawersDrawTheirFields() {
         FuncOrModHolder holder = Add<FuncOrModHolder>("Loot", h => {
             h.funcOrMod = Asset<BoolVariable>();
             h.playerTag = "Player";
@@ -151,7 +151,7 @@ public class EditorTests : SceneTest {
     }
 
     [Fact]
-    public void E6_PostBuildSetsThePlistKeysAndKeepsTheOthers() {
+    public void PostBuildSetsThePlistKeysAndKeepsTheOthers() {
         string folder = Directory.CreateTempSubdirectory().FullName;
         var plist = new NSDictionary { { "CFBundleName", "Game" }, { "ITSAppUsesNonExemptEncryption", true } };
         PropertyListParser.SaveAsXml(plist, new FileInfo(folder + "/Info.plist"));

@@ -55,7 +55,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G1_MoveLinearFollowsTheCurveThenEndsOnItsEnd() {
+    public void MoveLinearFollowsTheCurveThenEndsOnItsEnd() {
         PlayerMovements player = Player();
         Assert.Contains("Play flicker", Host.Log);
 
@@ -71,7 +71,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G1_StartIsRefusedWhileMovingOrWithAnEmptyCurve() {
+    public void StartIsRefusedWhileMovingOrWithAnEmptyCurve() {
         PlayerMovements player = Player();
         player.StartMoveCubic();
         Assert.False(_isMoving.v);
@@ -84,7 +84,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G2_RewindRunsBackAndFlipsNegateMirrorsZ() {
+    public void RewindRunsBackAndFlipsNegateMirrorsZ() {
         PlayerMovements player = Player();
         _refs.isRewind.v = true;
         player.StartMoveSquare();
@@ -103,7 +103,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G3_EnemyHitBurstsPushesAndReturnsThePieceToItsTeleporter() {
+    public void EnemyHitBurstsPushesAndReturnsThePieceToItsTeleporter() {
         PlayerMovements player = Player();
         var enemy = new GameObject("Enemy") { layer = 8 };
         player.transform.position = new Vector3(0, 0, 5);
@@ -148,7 +148,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G4_LootStopsThePieceAndTheHolderGivesItsFunction() {
+    public void LootStopsThePieceAndTheHolderGivesItsFunction() {
         PlayerMovements player = Player();
         var loot = new GameObject("Loot", typeof(Collider)) { tag = "Loot" };
         loot.transform.position = new Vector3(1, 0, 1);
@@ -187,7 +187,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G5_TeleporterSendsThePlayerUnderTheDestinationsTile() {
+    public void TeleporterSendsThePlayerUnderTheDestinationsTile() {
         var (player, from, to, tile, afterTP) = TeleportScene();
         int[] raised = Counter(afterTP);
         Collider playerCollider = player.GetComponent<Collider>();
@@ -212,7 +212,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G6_AfterTeleportTheCameraFramesTheTileThenEasesToThePlayer() {
+    public void AfterTeleportTheCameraFramesTheTileThenEasesToThePlayer() {
         var (player, from, _, tile, afterTP) = TeleportScene();
         var camera = new GameObject("Camera");
         Add<CinemachineTargetGroup>("Camera", g => g.m_Targets = new CinemachineTargetGroup.Target[2], camera);
@@ -235,7 +235,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G7_CheckpointRaisesOnceForThePlayerLayer() {
+    public void CheckpointRaisesOnceForThePlayerLayer() {
         var reached = Asset<SimpleEventSO>();
         Checkpoint checkpoint = Add<Checkpoint>("Checkpoint", c => {
             c.whatIsPlayer = 1 << 3;
@@ -277,7 +277,7 @@ public class GameTests : SceneTest {
     }.Where(b => b.GetComponent<Button>().interactable).Select(b => b.name));
 
     [Fact]
-    public void G8_ButtonsFollowOwnedFunctionsAndTheBorderSpot() {
+    public void ButtonsFollowOwnedFunctionsAndTheBorderSpot() {
         var player = new GameObject("Player").transform;
         UIFunctionController panel = FunctionPanel(player);
         _refs.hasSquare.v = true;
@@ -296,7 +296,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G8_NorthSpotTakesLinearWithOneModifierAndAbsoluteWithBothOrNone() {
+    public void NorthSpotTakesLinearWithOneModifierAndAbsoluteWithBothOrNone() {
         var player = new GameObject("Player").transform;
         UIFunctionController panel = FunctionPanel(player);
         _refs.hasAbsolute.v = true;
@@ -315,7 +315,7 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
-    public void G9_CustomisationStepsEachPartWithWrap() {
+    public void CustomisationStepsEachPartWithWrap() {
         var character = new GameObject("Character");
         Transform Avatar(string name, bool active) {
             var avatar = new GameObject(name, typeof(SkinnedMeshRenderer));

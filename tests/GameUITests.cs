@@ -39,7 +39,7 @@ public class GameUITests : SceneTest {
         .Select(i => list.transform.GetChild(i).GetComponent<UIScoreListEntry>()).Select(e => e.nameTMP.text + ":" + e.scoreTMP.text));
 
     [Fact]
-    public void G10_PhotoScoresTheClosestAndFliesTheirLabelsToTheirRows() {
+    public void PhotoScoresTheClosestAndFliesTheirLabelsToTheirRows() {
         UIScoreListController list = ScoreList(0, 0, 0, 0, 0, 0, 0);
         var photoTaken = Asset<SimpleEventSO>();
         var holder = new GameObject("Labels");
@@ -84,7 +84,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G11_ScoreListBindsRowsByAscendingScoreAndHighlightsPlayerZero() {
+    public void ScoreListBindsRowsByAscendingScoreAndHighlightsPlayerZero() {
         UIScoreListController list = ScoreList(7, 2, 9);
         Assert.Equal("Bot1:2 Me:7 Bot2:9", Rows(list));
         UIScoreListEntry me = list.GetEntryByID(0).GetComponent<UIScoreListEntry>();
@@ -119,7 +119,7 @@ public class GameUITests : SceneTest {
     private static string Names4(UIRankingPanel.UIPlayerRank[] rows) => string.Join(" ", rows.Select(r => r.nameText.text + ":" + r.scoreText.text));
 
     [Fact]
-    public void G12_RankingFillsTheTopFourAndRewardsTheLocalPlayer() {
+    public void RankingFillsTheTopFourAndRewardsTheLocalPlayer() {
         var (panel, rows, fourth, reward) = Ranking(4, 0, 5, 3, 2, 1, 0);
         Assert.Equal("Bot2:5 Me:4 Bot3:3 Bot4:2", Names4(rows));
         Assert.Equal("4", fourth.text);
@@ -133,7 +133,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G12_LocalPlayerBelowFourthTakesRowFourAndGoesAheadOfATie() {
+    public void LocalPlayerBelowFourthTakesRowFourAndGoesAheadOfATie() {
         var (_, rows, fourth, reward) = Ranking(0, 5, 4, 3, 2, 1);
         Assert.Equal("Bot1:5 Bot2:4 Bot3:3 Me:0", Names4(rows));
         Assert.Equal("6", fourth.text);
@@ -145,7 +145,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G13_PhotoPopsInHoldsPopsOutThenVibrates() {
+    public void PhotoPopsInHoldsPopsOutThenVibrates() {
         var takePhoto = Asset<SimpleEventSO>();
         var photo = new GameObject("Photo") { transform = { localScale = Vector3.zero } };
         Add<UIPictureManager>("Photo", p => {
@@ -163,7 +163,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G14_SizeTweensZoomAndSnap() {
+    public void SizeTweensZoomAndSnap() {
         UISizeDeltaTweener tweener = Add<UISizeDeltaTweener>("Panel", null, new GameObject("Panel", typeof(RectTransform)));
         var rect = (RectTransform)tweener.transform;
         Host.Run(0.02f);
@@ -182,7 +182,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G15_ButtonClickPlaysItsAnimationUnlessDisabled() {
+    public void ButtonClickPlaysItsAnimationUnlessDisabled() {
         ButtonAnimator animator = Add<ButtonAnimator>("Button", b => {
             var animation = b.GetComponent<DOTweenAnimation>();
             animation.endValue = new Vector3(2, 2, 2);
@@ -201,7 +201,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G16_ToggleClickFlipsIt() {
+    public void ToggleClickFlipsIt() {
         ToggleExtensions toggle = Add<ToggleExtensions>("Toggle");
         Host.Run(0.02f);
         toggle.Click();
@@ -211,7 +211,7 @@ public class GameUITests : SceneTest {
     }
 
     [Fact]
-    public void G17_PickRandomLeavesDistinctNamesOfThePool() {
+    public void PickRandomLeavesDistinctNamesOfThePool() {
         UsernameList names = Asset<UsernameList>();
 
         names.PickRandom(5);

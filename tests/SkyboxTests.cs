@@ -8,7 +8,7 @@ public class SkyboxTests : SceneTest {
     private static string PathOf(MethodInfo method) => method.GetCustomAttribute<MenuItem>().menuItem;
 
     [Fact]
-    public void K1_HubMenuItemOpensOneWindowAndReusesIt() {
+    public void HubMenuItemOpensOneWindowAndReusesIt() {
         string hub = PathOf(typeof(SkyboxExtendedHub).GetMethod("ShowWindow"));
         Assert.True(EditorApplication.ExecuteMenuItem(hub));
         Assert.True(EditorApplication.ExecuteMenuItem(hub));
@@ -16,13 +16,13 @@ public class SkyboxTests : SceneTest {
     }
 
     [Fact]
-    public void K2_ShaderInspectorOpensTheHub() {
+    public void ShaderInspectorOpensTheHub() {
         new SkyboxExtendedShaderGUI().OnGUI(new MaterialEditor(), new MaterialProperty[0]);
         Assert.True(EditorWindow.HasOpenInstances<SkyboxExtendedHub>());
     }
 
     [Fact]
-    public void K3_EachLinkOpensItsURL() {
+    public void EachLinkOpensItsURL() {
         foreach (MethodInfo link in typeof(SkyboxExtendedWindows).GetMethods().Where(m => m.IsDefined(typeof(MenuItem)))) {
             Assert.True(EditorApplication.ExecuteMenuItem(PathOf(link)));
         }
