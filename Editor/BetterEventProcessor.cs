@@ -75,7 +75,7 @@ public class BetterEventProcessor : OdinPropertyProcessor<BetterEventEntry> {
                 this.valueEntry.arguments = new object[this.valueEntry.target?[this.valueEntry.index]?.GetType().GetGenericArguments().Length ?? 0];
             }
 
-            this.valueEntry.arguments[this.index] = (T?)value;
+            this.valueEntry.arguments[this.index] = value;
 
             // Each write refreshes the entry's listener so the stored arguments take effect at
             // once.

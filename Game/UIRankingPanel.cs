@@ -89,7 +89,7 @@ public class UIRankingPanel : MonoBehaviour
             else
                 fourthRankText.text = "4";
 
-            (GetComponent<RectTransform>()).DOScale(Vector3.zero, 1f).From().SetEase(Ease.OutBack);
+            GetComponent<RectTransform>().DOScale(Vector3.zero, 1f).From().SetEase(Ease.OutBack);
         }
 
         private void SetPlayerRank(int index, KeyValuePair<int, int> score)

@@ -66,12 +66,12 @@ public class UIScoreManager : MonoBehaviour
         int index = 0;
         // Ranks players by distance, closest first. Example: distances [30,150,10] give player 2
         // five points, player 0 four points and player 1 zero, because 150 is over 100.
-        var sortedScores = distanceList.v.ToDictionary(item => index++)
+        var sortedDistances = distanceList.v.ToDictionary(item => index++)
             .OrderBy(x => x.Value).ToDictionary(x => x.Key,
                 x => x.Value);
         sortedScore.Clear();
         index = 0;
-        foreach (var keyValuePair in sortedScores)
+        foreach (var keyValuePair in sortedDistances)
         {
             // Only players within the range advance the rank, so a far player does not use up a
             // score slot. Ranks past the fifth get 0.
